@@ -136,7 +136,7 @@ namespace MailServer
             {
                 // On a failed connection nothing is written to the XML files; only the error is
                 // logged.
-                WriteTxt.Write(path, logFile, "数据库", test.ErrMsg);
+                Common.ReadTxt.WriteTxt(path, logFile, "数据库", test.ErrMsg);
             }
         }
 
@@ -234,7 +234,7 @@ namespace MailServer
             else
             {
                 // Unlike GetMailTo, an empty table is logged.
-                WriteTxt.Write(path, logFile, "数据库", "没能读取数据！");
+                Common.ReadTxt.WriteTxt(path, logFile, "数据库", "没能读取数据！");
             }
         }
 

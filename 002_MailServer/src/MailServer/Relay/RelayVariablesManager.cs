@@ -5,7 +5,6 @@ using System.Net.Mime;
 using System.Windows.Forms;
 
 using LumiSoft.Net;
-using LumiSoft.Net.IMAP;
 using LumiSoft.Net.Mail;
 using LumiSoft.Net.MIME;
 using LumiSoft.Net.SMTP;
