@@ -18,7 +18,7 @@ namespace Common
             md5.Clear();
             string _data = "";
             //遍历每1个byte
-            for (int i = 0; i < data1.Length - 1; i++) {
+            for (int i = 0; i < data1.Length; i++) {
             //将byte转为16进制并且追加到_data中
                 _data += data1[i].ToString("X").PadLeft(2, '0');
             }

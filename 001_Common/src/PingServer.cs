@@ -66,7 +66,7 @@ namespace Common
             }   
         }
         /// <summary>
-        /// 异步连接目标端口，结果写入bl
+        /// 连接目标端口，等待连接结束后把结果写入bl
         /// </summary>
         /// <param name="ip">IP值</param>
         /// <param name="port">端口值</param>
@@ -89,7 +89,9 @@ namespace Common
             try
             {
                 IAsyncResult T = sokt.BeginConnect(new IPEndPoint(ip, port),
-                    new AsyncCallback(ScanCallBack), new ArrayList { sokt, ip });
+                    null, new ArrayList { sokt, ip });
+                T.AsyncWaitHandle.WaitOne(3000);
+                ScanCallBack(T);
             }
             catch
             {
