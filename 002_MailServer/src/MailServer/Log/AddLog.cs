@@ -14,7 +14,8 @@ namespace MailServer.Log
         /// <param name="x">异常</param>
         public static void Write(string serverName, Exception x)
         {
-            Common.ReadTxt.WriteTxt(AppDomain.CurrentDomain.BaseDirectory, "error.log", serverName, x.ToString());
+            string dir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            Common.ReadTxt.WriteTxt(dir, "error.log", serverName, x.ToString());
         }
     }
 }
