@@ -121,17 +121,11 @@ namespace Microsoft.Office.Interop.Word
 
     public class Range
     {
-        private readonly Document m_pDoc;
-        private readonly int m_Start;
-        private readonly int m_End;
         private readonly List<Font> m_Fonts = new List<Font>();
         private readonly List<Paragraph> m_Paragraphs = new List<Paragraph>();
 
         internal Range(Document doc, int start, int end)
         {
-            m_pDoc = doc;
-            m_Start = start;
-            m_End = end;
             StringBuilder sb = new StringBuilder();
             int pos = 0;
             foreach (Paragraph p in doc.Body)
@@ -147,7 +141,7 @@ namespace Microsoft.Office.Interop.Word
                 if (pStart < end && pos > start || pStart <= start && start < pos)
                 {
                     m_Paragraphs.Add(p);
-                    p.Range = new Range(doc, pStart, pos, p);
+                    p.Range = new Range(p);
                 }
                 sb.Append(p.Text);
             }
@@ -167,9 +161,9 @@ namespace Microsoft.Office.Interop.Word
             Find = new Find(this);
         }
 
-        private Range(Document doc, int start, int end, Paragraph p)
+        /// <summary>A whole paragraph, for its Text and Find.</summary>
+        private Range(Paragraph p)
         {
-            m_pDoc = doc;
             Text = p.Text;
             Find = new Find(this);
         }
