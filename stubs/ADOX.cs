@@ -19,7 +19,7 @@ namespace ADOX
         public object Create(string connectString)
         {
             Match m = Regex.Match(connectString, @"data\s+source\s*=\s*('([^']*)'|""([^""]*)""|([^;]*))", RegexOptions.IgnoreCase);
-            string path = (m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Value).Trim();
+            string path = (m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Value).Trim().Replace('\\', System.IO.Path.DirectorySeparatorChar);
             SqliteConnection.CreateFile(path);
             SqliteConnection conn = new SqliteConnection("Data Source=" + path);
             conn.Open();

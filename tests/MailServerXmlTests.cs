@@ -66,5 +66,31 @@ namespace Tests
             g.GetMailToByDatatable(new DataTable { Columns = { "mail" } });
             Assert.Contains("[数据库] 没能读取数据！", File.ReadAllText(dir + "setting.log"));
         }
+
+        [Fact]
+        public void GetMailToReadsTheAddressesFromTheBaseDatabase()
+        {
+            string dir = TestDir.New() + "/";
+            foreach (string f in new[] { "users.xml", "userAddresses.xml", "domains.xml" })
+                File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, f), dir + f);
+            GetMailAddress.path = dir;
+            string catalog = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "base.sqlite");
+            File.Delete(catalog);
+            new GetMailAddress().GetMailTo("select mail from addresses");
+            Assert.Contains("[数据库]", File.ReadAllText(dir + "setting.log"));
+
+            Mono.Data.Sqlite.SqliteConnection.CreateFile(catalog);
+            Common.SqlServerDBTool db = new Common.SqlServerDBTool();
+            db.connect("127.0.0.1", "base");
+            db.updateDB("create table addresses (mail text)");
+            db.updateDB("insert into addresses values ('ks1@exam.com')");
+            db.updateDB("insert into addresses values ('ks2@exam.com')");
+            db.closeConnect();
+            new GetMailAddress().GetMailTo("select mail from addresses");
+            Assert.Equal(3, Count(dir + "users.xml", "user"));
+            Assert.Equal(3, Count(dir + "userAddresses.xml", "userAddresse"));
+            Assert.Equal(2, Count(dir + "domains.xml", "domain"));
+            File.Delete(catalog);
+        }
     }
 }
