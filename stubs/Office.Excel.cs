@@ -236,32 +236,18 @@ namespace Microsoft.Office.Interop.Excel
         public object ShrinkToFit { get { return Shared(x => x.ShrinkToFit); } }
         public object MergeCells { get { return Shared(x => x.MergeCells); } }
 
-        public object RowHeight
-        {
-            get
-            {
-                object v = null;
-                for (int r = m_Top; r <= m_Bottom; r++)
-                {
-                    double h = m_pSheet.SizeOf(m_pSheet.RowHeights, r, 13.5);
-                    if (r == m_Top) v = h; else if (!v.Equals(h)) return null;
-                }
-                return v;
-            }
-        }
+        public object RowHeight { get { return SharedSize(m_pSheet.RowHeights, m_Top, m_Bottom, 13.5); } }
+        public object ColumnWidth { get { return SharedSize(m_pSheet.ColumnWidths, m_Left, m_Right, 8.38); } }
 
-        public object ColumnWidth
+        private object SharedSize(List<RowOrColumn> sizes, int from, int to, double standard)
         {
-            get
+            object v = null;
+            for (int i = from; i <= to; i++)
             {
-                object v = null;
-                for (int c = m_Left; c <= m_Right; c++)
-                {
-                    double w = m_pSheet.SizeOf(m_pSheet.ColumnWidths, c, 8.38);
-                    if (c == m_Left) v = w; else if (!v.Equals(w)) return null;
-                }
-                return v;
+                double size = m_pSheet.SizeOf(sizes, i, standard);
+                if (i == from) v = size; else if (!v.Equals(size)) return null;
             }
+            return v;
         }
     }
 

@@ -39,13 +39,20 @@ namespace Tests
             return doc.SelectNodes("root/" + node).Count;
         }
 
-        [Fact]
-        public void GetMailToByDatatableWritesOneEntryPerDistinctPart()
+        /// <summary>Points GetMailAddress at a new folder holding copies of the shipped XML files.</summary>
+        private static string UseNewFolder()
         {
             string dir = TestDir.New() + "/";
             foreach (string f in new[] { "users.xml", "userAddresses.xml", "domains.xml" })
                 File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, f), dir + f);
             GetMailAddress.path = dir;
+            return dir;
+        }
+
+        [Fact]
+        public void GetMailToByDatatableWritesOneEntryPerDistinctPart()
+        {
+            string dir = UseNewFolder();
             DataTable dt = new DataTable();
             dt.Columns.Add("mail");
             dt.Rows.Add("alice@a.com");
@@ -70,10 +77,7 @@ namespace Tests
         [Fact]
         public void GetMailToReadsTheAddressesFromTheBaseDatabase()
         {
-            string dir = TestDir.New() + "/";
-            foreach (string f in new[] { "users.xml", "userAddresses.xml", "domains.xml" })
-                File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, f), dir + f);
-            GetMailAddress.path = dir;
+            string dir = UseNewFolder();
             string catalog = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "base.sqlite");
             File.Delete(catalog);
             new GetMailAddress().GetMailTo("select mail from addresses");
