@@ -41,16 +41,16 @@ namespace LumiSoft.Net.Log
     {
         public event EventHandler<WriteLogEventArgs> WriteLog;
 
-        public void AddText(string text)
+        private void AddText(string text)
         {
             if (WriteLog != null) WriteLog(this, new WriteLogEventArgs(text));
         }
 
-        public IAuthenticationSecretDetector AuthenticationSecretDetector { get; set; }
-        public void LogConnect(Uri uri) { AddText("Connected to " + uri); }
-        public void LogClient(byte[] buffer, int offset, int count) { AddText("C: " + Encoding.UTF8.GetString(buffer, offset, count).TrimEnd()); }
-        public void LogServer(byte[] buffer, int offset, int count) { AddText("S: " + Encoding.UTF8.GetString(buffer, offset, count).TrimEnd()); }
-        public void Dispose() { }
+        IAuthenticationSecretDetector IProtocolLogger.AuthenticationSecretDetector { get; set; }
+        void IProtocolLogger.LogConnect(Uri uri) { AddText("Connected to " + uri); }
+        void IProtocolLogger.LogClient(byte[] buffer, int offset, int count) { AddText("C: " + Encoding.UTF8.GetString(buffer, offset, count).TrimEnd()); }
+        void IProtocolLogger.LogServer(byte[] buffer, int offset, int count) { AddText("S: " + Encoding.UTF8.GetString(buffer, offset, count).TrimEnd()); }
+        void IDisposable.Dispose() { }
     }
 }
 
