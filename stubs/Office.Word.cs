@@ -87,7 +87,7 @@ namespace Microsoft.Office.Interop.Word
         [XmlAttribute] public float SpaceAfter { get; set; }
         [XmlAttribute] public int Alignment { get; set; }
         [XmlElement("Run")] public List<Run> Runs { get; set; }
-        [XmlIgnore] public Range Range { get; internal set; }
+        [XmlIgnore] public Range Range { get { return new Range(this); } }
 
         internal string Text
         {
@@ -109,11 +109,7 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>Characters start to end of the text, in which every paragraph ends in "\r"; missing bounds give the whole text.</summary>
         public Range Range(ref object start, ref object end)
         {
-            int length = 0;
-            foreach (Paragraph p in Body) length += p.Text.Length;
-            int s = start is int ? (int)start : 0;
-            int e = end is int ? (int)end : length;
-            return new Range(this, s, e);
+            return new Range(this, start is int ? (int)start : 0, end is int ? (int)end : int.MaxValue);
         }
 
         public void Close(ref object saveChanges, ref object originalFormat, ref object routeDocument) { }
@@ -138,11 +134,7 @@ namespace Microsoft.Office.Interop.Word
                     pos += len;
                 }
                 pos++;
-                if (pStart < end && pos > start || pStart <= start && start < pos)
-                {
-                    m_Paragraphs.Add(p);
-                    p.Range = new Range(p);
-                }
+                if (pStart < end && pos > start || pStart <= start && start < pos) m_Paragraphs.Add(p);
                 sb.Append(p.Text);
             }
             string all = sb.ToString();
@@ -162,7 +154,7 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>A whole paragraph, for its Text and Find.</summary>
-        private Range(Paragraph p)
+        internal Range(Paragraph p)
         {
             Text = p.Text;
             Find = new Find(this);

@@ -12,7 +12,7 @@ namespace System.Data.Odbc
 
         protected override string DatabaseFile()
         {
-            string dir = Value(ConnectionString, "DefaultDir");
+            string dir = ConnectionStrings.Value(ConnectionString, "DefaultDir");
             return string.IsNullOrEmpty(dir) ? null : FolderFile(dir);
         }
 

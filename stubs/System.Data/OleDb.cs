@@ -15,10 +15,10 @@ namespace System.Data.OleDb
 
         protected override string DatabaseFile()
         {
-            string source = Value(ConnectionString, "Data Source");
-            string props = Value(ConnectionString, "Extended Properties") ?? "";
+            string source = ConnectionStrings.Value(ConnectionString, "Data Source");
+            string props = ConnectionStrings.Value(ConnectionString, "Extended Properties") ?? "";
             if (props.IndexOf("dBASE", StringComparison.OrdinalIgnoreCase) >= 0) return FolderFile(source);
-            string file = LocalPath(source);
+            string file = ConnectionStrings.LocalPath(source);
             if (!File.Exists(file)) throw new FileNotFoundException("Could not find file '" + source + "'.");
             return file;
         }

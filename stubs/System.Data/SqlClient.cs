@@ -15,7 +15,7 @@ namespace System.Data.SqlClient
 
         protected override string DatabaseFile()
         {
-            string catalog = Value(ConnectionString, "Initial Catalog");
+            string catalog = ConnectionStrings.Value(ConnectionString, "Initial Catalog");
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, catalog + ".sqlite");
             if (!File.Exists(file)) throw new InvalidOperationException("Cannot open database \"" + catalog + "\" requested by the login.");
             return file;

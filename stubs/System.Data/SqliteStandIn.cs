@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace StandIns.Sqlite
@@ -57,21 +56,10 @@ namespace StandIns.Sqlite
 
         public void Dispose() { Close(); }
 
-        /// <summary>The value of key in a connection string, quoted or not, any case of the key.</summary>
-        internal static string Value(string connectionString, string key)
-        {
-            Match m = Regex.Match(connectionString, "(^|;)\\s*" + key.Replace(" ", "\\s+") + "\\s*=\\s*('([^']*)'|\"([^\"]*)\"|([^;]*))", RegexOptions.IgnoreCase);
-            if (!m.Success) return null;
-            return (m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Success ? m.Groups[4].Value : m.Groups[5].Value).Trim();
-        }
-
-        /// <summary>A Windows path made usable here.</summary>
-        internal static string LocalPath(string path) { return path.Replace('\\', Path.DirectorySeparatorChar); }
-
         /// <summary>The one file that holds the tables of a dBASE folder.</summary>
         internal static string FolderFile(string folder)
         {
-            folder = LocalPath(folder).TrimEnd(Path.DirectorySeparatorChar);
+            folder = ConnectionStrings.LocalPath(folder).TrimEnd(Path.DirectorySeparatorChar);
             if (!Directory.Exists(folder)) throw new DirectoryNotFoundException("Could not find folder " + folder);
             return Path.Combine(folder, "dbase.sqlite");
         }
