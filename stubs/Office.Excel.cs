@@ -172,7 +172,10 @@ namespace Microsoft.Office.Interop.Excel
         public int Count { get; private set; }
     }
 
-    /// <summary>A rectangle of cells; each property is the value its cells share, or null where they differ.</summary>
+    /// <summary>
+    /// A rectangle of cells; each property is the value its cells share, or DBNull.Value where they
+    /// differ (Excel's mixed value, which .NET receives as DBNull and which equals another mixed value).
+    /// </summary>
     public class Range
     {
         private readonly Worksheet m_pSheet;
@@ -199,7 +202,7 @@ namespace Microsoft.Office.Interop.Excel
             {
                 object x = value(m_pCells[i]);
                 if (i == 0) v = x;
-                else if (!object.Equals(v, x)) return null;
+                else if (!object.Equals(v, x)) return System.DBNull.Value;
             }
             return v;
         }
@@ -239,13 +242,26 @@ namespace Microsoft.Office.Interop.Excel
         public object RowHeight { get { return SharedSize(m_pSheet.RowHeights, m_Top, m_Bottom, 13.5); } }
         public object ColumnWidth { get { return SharedSize(m_pSheet.ColumnWidths, m_Left, m_Right, 8.38); } }
 
+        /// <summary>The cells a border is read from: the range's outer row or column for an edge, every cell for a diagonal.</summary>
+        internal Range Edge(XlBordersIndex index)
+        {
+            switch (index)
+            {
+                case XlBordersIndex.xlEdgeTop: return new Range(m_pSheet, m_Top, m_Left, m_Top, m_Right);
+                case XlBordersIndex.xlEdgeBottom: return new Range(m_pSheet, m_Bottom, m_Left, m_Bottom, m_Right);
+                case XlBordersIndex.xlEdgeLeft: return new Range(m_pSheet, m_Top, m_Left, m_Bottom, m_Left);
+                case XlBordersIndex.xlEdgeRight: return new Range(m_pSheet, m_Top, m_Right, m_Bottom, m_Right);
+                default: return this;
+            }
+        }
+
         private object SharedSize(List<RowOrColumn> sizes, int from, int to, double standard)
         {
             object v = null;
             for (int i = from; i <= to; i++)
             {
                 double size = m_pSheet.SizeOf(sizes, i, standard);
-                if (i == from) v = size; else if (!v.Equals(size)) return null;
+                if (i == from) v = size; else if (!v.Equals(size)) return System.DBNull.Value;
             }
             return v;
         }
@@ -269,7 +285,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         private readonly Range m_pRange;
         internal Borders(Range range) { m_pRange = range; }
-        public Border this[XlBordersIndex index] { get { return new Border(m_pRange, index); } }
+        public Border this[XlBordersIndex index] { get { return new Border(m_pRange.Edge(index), index); } }
     }
 
     public class Border

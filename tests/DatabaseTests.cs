@@ -38,6 +38,7 @@ namespace Tests
             string file = Path.GetDirectoryName(mdb) + "\\in.bin";
             File.WriteAllBytes(file, new byte[] { 0, 1, 2, 255 });
             Assert.True(db.insertOLE("insert into files (id, data) values (2, ?)", file));
+            File.WriteAllBytes(file + ".out", new byte[100]);
             Assert.True(db.readOLE("select data from files where id = 2", file + ".out"));
             Assert.Equal(new byte[] { 0, 1, 2, 255 }, File.ReadAllBytes(file + ".out"));
             Assert.True(db.insertStrOLE("insert into files (id, data) values (3, ?)", "考生答案"));
@@ -183,6 +184,7 @@ namespace Tests
             string file = TestDir.New() + "\\f.bin";
             File.WriteAllBytes(file, new byte[] { 3, 1, 4 });
             Assert.True(db.insertOLE("insert into t (id, data) values (2, @file)", file));
+            File.WriteAllBytes(file + ".out", new byte[100]);
             Assert.True(db.readOLE("select data from t where id = 2", file + ".out"));
             Assert.Equal(new byte[] { 3, 1, 4 }, File.ReadAllBytes(file + ".out"));
             Assert.Equal(new byte[] { 3, 1, 4 }, db.getByteFromDB("select data from t where id = 2"));
@@ -255,16 +257,17 @@ namespace Tests
             Assert.True(admin.closeConnect());
 
             MySqlDBTool db = Connect("ent_test");
-            Assert.True(c.CreateMySqlTable(db, new[] { "create table t (id int primary key, name varchar(20), data longblob)" }));
+            Assert.True(c.CreateMySqlTable(db, new[] { "create table t (id int primary key, name varchar(20) character set gbk, data longblob)" }));
             Assert.True(c.CheckIsExist(db, "ent_test", "t", 1));
             Assert.False(c.CheckIsExist(db, "ent_test", "u", 1));
             Assert.False(c.CreateMySqlTable(db, new[] { "create table bad (" }));
 
             Assert.Equal(1, db.updateDB("insert into t (id, name) values (1, '中文')"));
             Assert.Equal("中文", db.getObjectFromTable("select name from t where id = 1"));
-            Assert.Equal(1, db.insertByte("insert into t (id, data) values (2, @file)", new byte[] { 1, 2 }));
+            byte[] bytes = { 0xBF, 0x00, 0x41, 0xBF, 0x27, 0xBF, 0x5C, 0x81, 0x5C };
+            Assert.Equal(1, db.insertByte("insert into t (id, data) values (2, @file)", bytes));
             Assert.Equal(1, db.insertDB("insert into t (id, data) values (3, @d)", new Dictionary<string, byte[]> { { "@d", new byte[] { 3 } } }));
-            Assert.Equal(new byte[] { 1, 2 }, db.getDataTableFromTable("select data from t where id = 2").Rows[0][0]);
+            Assert.Equal(bytes, db.getDataTableFromTable("select data from t where id = 2").Rows[0][0]);
 
             Assert.True(db.ExecuteSqlTran(new List<string> { "insert into t (id) values (4)", "insert into t (id) values (5)" }));
             Assert.False(db.ExecuteSqlTran(new List<string> { "insert into t (id) values (6)", "insert into t (id) values (1)" }));

@@ -95,6 +95,31 @@ namespace Tests
 
             Dictionary<string, double> formula = Panfen.ExcelPf(Save(Book("=A1+A2", false)), Save(Book("=A1+A2", false)), Points(new object[] { "A3", "A3", "Formula$3" }));
             Assert.Equal(3, formula["Excel题1小题1得分点"]);
+
+            // Cells that differ among themselves give Excel's mixed value, which matches the reference's;
+            // a border edge is read from the cells on that edge of the range alone.
+            Dictionary<string, double> same = Panfen.ExcelPf(Save(Outlined(1)), Save(Outlined(1)), Points(
+                new object[] { "A1", "B2", "NumberFormatLocal$1|LineHeight$1|xlEdgeTopLineStyle$1" }));
+            Assert.Equal(new double[] { 1, 1, 1 }, new[] { same["Excel题1小题1得分点"], same["Excel题1小题2得分点"], same["Excel题1小题3得分点"] });
+            Dictionary<string, double> top = Panfen.ExcelPf(Save(Outlined(-4115)), Save(Outlined(1)), Points(
+                new object[] { "A1", "B2", "xlEdgeTopLineStyle$1|xlEdgeBottomLineStyle$1" }));
+            Assert.Equal(new double[] { 0, 1 }, new[] { top["Excel题1小题1得分点"], top["Excel题1小题2得分点"] });
+        }
+
+        /// <summary>A1:B2 of Book, with a taller first row, outlined above in the given line style and below in a continuous line.</summary>
+        private static Excel.Workbook Outlined(int topLineStyle)
+        {
+            Excel.Workbook book = Book(null, false);
+            Excel.Worksheet sheet = book.Worksheets.Items[0];
+            sheet.RowHeights.Add(new Excel.RowOrColumn { Index = 1, Size = 20 });
+            sheet.Cells.Add(new Excel.Cell { Address = "B1" });
+            sheet.Cells.Add(new Excel.Cell { Address = "B2" });
+            foreach (Excel.Cell cell in sheet.Cells)
+            {
+                bool first = cell.Address.EndsWith("1");
+                if (cell.Address != "A3") cell.Borders.Add(new Excel.CellBorder { Index = first ? Excel.XlBordersIndex.xlEdgeTop : Excel.XlBordersIndex.xlEdgeBottom, LineStyle = first ? topLineStyle : 1 });
+            }
+            return book;
         }
 
         private static Ppt.Presentation Deck(float size, int effect, params string[] names)

@@ -82,7 +82,7 @@ namespace Common
                  if (mySqlConnection != null)
                      closeConnect();
                  //指定连接字符串
-                 const string str = "Database={0};Data Source={1};User Id={2};Password={3};pooling=false;CharSet=gbk;port={4}";
+                 const string str = "Database={0};Data Source={1};User Id={2};Password={3};pooling=false;CharSet=utf8mb4;port={4}";
                  string constr = string.Format(str, database, ip, user, password, port);
                  //实例化数据库连接对象
                  mySqlConnection = new MySqlConnection(constr);

@@ -292,7 +292,7 @@ namespace Common
                 // 保存文件
                 FileStream stmBlobWriter;
                 FileInfo f = new FileInfo(filename);
-                stmBlobWriter = f.OpenWrite();
+                stmBlobWriter = f.Open(FileMode.Create);
                 stmBlobWriter.Write(blob, 0, blob.Length);
                 stmBlobWriter.Close();
 
