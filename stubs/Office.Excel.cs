@@ -4,6 +4,7 @@
 // Workbooks.Open loads it with XmlSerializer; nothing is ever saved.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 
@@ -197,11 +198,17 @@ namespace Microsoft.Office.Interop.Excel
 
         internal object Shared(System.Func<Cell, object> value)
         {
+            return Common(m_pCells.Select(value));
+        }
+
+        /// <summary>The first of the values when all are equal, else the mixed value.</summary>
+        private static object Common(IEnumerable<object> values)
+        {
             object v = null;
-            for (int i = 0; i < m_pCells.Count; i++)
+            bool first = true;
+            foreach (object x in values)
             {
-                object x = value(m_pCells[i]);
-                if (i == 0) v = x;
+                if (first) { v = x; first = false; }
                 else if (!object.Equals(v, x)) return System.DBNull.Value;
             }
             return v;
@@ -257,13 +264,7 @@ namespace Microsoft.Office.Interop.Excel
 
         private object SharedSize(List<RowOrColumn> sizes, int from, int to, double standard)
         {
-            object v = null;
-            for (int i = from; i <= to; i++)
-            {
-                double size = m_pSheet.SizeOf(sizes, i, standard);
-                if (i == from) v = size; else if (!v.Equals(size)) return System.DBNull.Value;
-            }
-            return v;
+            return Common(Enumerable.Range(from, to - from + 1).Select(i => (object)m_pSheet.SizeOf(sizes, i, standard)));
         }
     }
 
