@@ -77,6 +77,7 @@ namespace Tests
             Assert.Contains("missing.mdb", db.ErrMsg);
             db.connect(NewMdb(null));
             Assert.Equal(-1, db.updateDB("update nothing"));
+            Assert.False(db.insertOLE("insert into files (id, data) values (5, ?)", TestDir.New() + "\\absent.bin"));
             Assert.Null(db.getObjectFromTable("select x from nothing"));
             db.ErrMsg = "";
             Assert.Empty(db.getDataTableFromTable("select x from nothing").Rows);
@@ -150,8 +151,12 @@ namespace Tests
             rows.Rows.Add("Wang", "20", "Beijing");
             Assert.True(dbf.SaveOdbc(dir + "\\pupil.dbf", rows, " values('{0}',{1},'{2}')"));
             Assert.Equal("Beijing", dbf.ImportDataByDbaseDriver("pupil", dir).Rows[0]["city"]);
+            Assert.True(dbf.SaveOdbc(dir + "\\pupil.dbf", Rows(), " values('{0}',{1},'{2}')"), dbf.ErrInfo);
+            DataTable read = dbf.ImportDataByDbaseDriver("pupil", dir);
+            Assert.Equal("O'Brien", read.Rows[1]["name"]);
+            Assert.Equal("Xi'an", read.Rows[2]["city"]);
 
-            Assert.False(dbf.SaveOdbc(dir + "\\pupil.dbf", Rows(), " values('{0}',{1},'{2}')"));
+            Assert.False(dbf.SaveOdbc(dir + "\\absent.dbf", Rows(), " values('{0}',{1},'{2}')"));
             Assert.NotEqual("", dbf.ErrInfo);
             Assert.Null(dbf.ImportDataByDbaseDriver("nothere", dir));
             Assert.False(dbf.Create(dir + "\\pupil.dbf", "(name C(20))"));
@@ -192,11 +197,14 @@ namespace Tests
 
             db.StartTransaction();
             db.updateDB("insert into t (id, name) values (3, 'kept')");
+            Assert.True(db.readOLE("select data from t where id = 2", file + ".out"), db.ErrMsg);
+            Assert.Equal(new byte[] { 3, 1, 4 }, db.getByteFromDB("select data from t where id = 2"));
+            Assert.Equal(1, db.updateDB("insert into t (id, name) values (5, 'kept too')"));
             db.CommitTransaction();
             db.StartTransaction();
             db.updateDB("insert into t (id, name) values (4, 'dropped')");
             db.RollbackTransaction();
-            Assert.Equal(3L, db.getObjectFromTable("select count(*) from t"));
+            Assert.Equal(4L, db.getObjectFromTable("select count(*) from t"));
 
             Assert.True(db.closeConnect());
             Assert.False(db.connState());
@@ -220,7 +228,7 @@ namespace Tests
             string catalog = NewCatalog();
             MailServer.SqlServerDBTool db = new MailServer.SqlServerDBTool();
             Assert.True(db.connect("127.0.0.1", catalog));
-            Assert.True(db.connect("127.0.0.1", catalog, "pw", "sa"));
+            Assert.True(db.connect("127.0.0.1", catalog, "p{w}", "sa"));
             Assert.True(db.connect("127.0.0.1", "1433", catalog, "pw", "sa"));
             db.updateDB("create table img (id integer, data blob)");
             string file = TestDir.New() + "\\p.bin";

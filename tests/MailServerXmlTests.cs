@@ -56,16 +56,19 @@ namespace Tests
             DataTable dt = new DataTable();
             dt.Columns.Add("mail");
             dt.Rows.Add("alice@a.com");
+            dt.Rows.Add("");
             dt.Rows.Add("bob@a.com");
+            dt.Rows.Add("nobody");
             dt.Rows.Add(" alice@b.com ");
             GetMailAddress g = new GetMailAddress();
             g.GetMailToByDatatable(dt);
-            Assert.Equal(3, Count(dir + "users.xml", "user"));
-            Assert.Equal(3, Count(dir + "userAddresses.xml", "userAddresse"));
+            Assert.Equal(4, Count(dir + "users.xml", "user"));
+            Assert.Equal(4, Count(dir + "userAddresses.xml", "userAddresse"));
             Assert.Equal(3, Count(dir + "domains.xml", "domain"));
             XmlDocument doc = new XmlDocument();
             doc.Load(dir + "userAddresses.xml");
             Assert.Equal("alice@a.com", doc.SelectSingleNode("root/userAddresse/Address").InnerText);
+            Assert.NotNull(doc.SelectSingleNode("root/userAddresse[Address='alice@b.com']"));
 
             g.deleteNodeXml();
             Assert.Equal(0, Count(dir + "users.xml", "user") + Count(dir + "userAddresses.xml", "userAddresse") + Count(dir + "domains.xml", "domain"));

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using Common;
 using MimeKit;
 using Xunit;
@@ -84,6 +87,23 @@ namespace Tests
         {
             FtpOperation ftp = new FtpOperation();
             Assert.True(ftp.ConFtp("127.0.0.1", Port, User, Password));
+
+            // ConFtp hangs up once it has the greeting: the server then reads the end of the stream.
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task<int> server = Task.Run(() =>
+            {
+                using (TcpClient c = listener.AcceptTcpClient())
+                {
+                    NetworkStream ns = c.GetStream();
+                    ns.Write(Encoding.ASCII.GetBytes("220 ready\r\n"), 0, 11);
+                    ns.ReadTimeout = 1000;
+                    return ns.Read(new byte[16], 0, 16);
+                }
+            });
+            Assert.True(ftp.ConFtp("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port.ToString(), User, Password));
+            Assert.Equal(0, server.Result);
+            listener.Stop();
             Assert.True(ftp.SetFtpConnect("127.0.0.1", Port, User, Password));
             Assert.Equal("ftp://127.0.0.1:" + Port, ftp.ftpUriString);
             Assert.False(ftp.ConnectFtp("127.0.0.1", Port, User, "wrong"));

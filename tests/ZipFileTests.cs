@@ -10,10 +10,11 @@ namespace Tests
         public void ZipsAFolderAndUnzipsIt()
         {
             string dir = TestDir.New();
-            Directory.CreateDirectory(dir + "\\src\\sub");
+            Directory.CreateDirectory(dir + "\\src\\sub\\deep");
             Directory.CreateDirectory(dir + "\\src\\empty");
             File.WriteAllText(dir + "\\src\\a.txt", "alpha");
             File.WriteAllText(dir + "\\src\\sub\\b.txt", "beta");
+            File.WriteAllText(dir + "\\src\\sub\\deep\\c.txt", "gamma");
             ZipFile zip = new ZipFile();
             Assert.True(zip.CreateZipFile(dir + "\\out.zip"));
             Assert.True(zip.Zip_Directory(dir + "\\src"));
@@ -24,6 +25,13 @@ namespace Tests
             Assert.Equal("alpha", File.ReadAllText(dir + "\\x\\src\\a.txt"));
             Assert.Equal("beta", File.ReadAllText(dir + "\\x\\src\\sub\\b.txt"));
             Assert.True(Directory.Exists(dir + "\\x\\src\\empty"));
+
+            // The same folder under a password: sub's own file comes after the folder below it.
+            Assert.True(zip.CreateZipFile(dir + "\\p.zip", "pw"));
+            Assert.True(zip.Zip_Directory(dir + "\\src"));
+            Assert.True(zip.CloseZipStream());
+            Assert.True(zip.unZipFile(dir + "\\p.zip", dir + "\\y", "pw"));
+            Assert.Equal("beta", File.ReadAllText(dir + "\\y\\src\\sub\\b.txt"));
         }
     }
 }

@@ -39,8 +39,10 @@ namespace Common
         {
             try
             {
-                ConStr = string.Format("Provider = Microsoft.Jet.OLEDB.4.0;Data source='"
-                    + str + "'");
+                if (oleCon!=null)
+                closeConnect();
+                ConStr = "Provider = Microsoft.Jet.OLEDB.4.0;Data source='"
+                    + str + "'";
                 oleCon = new OleDbConnection(ConStr);
                 oleCon.Open();
                 return true;
@@ -61,8 +63,8 @@ namespace Common
             {
                 if (oleCon!=null)
                 closeConnect();
-                ConStr = string.Format("Provider = Microsoft.Jet.OLEDB.4.0;Jet OLEDB:DataBase Password='" + password + "';User Id=" + userid + ";Data source='"
-                    + str + "'");
+                ConStr = "Provider = Microsoft.Jet.OLEDB.4.0;Jet OLEDB:DataBase Password='" + password + "';User Id=" + userid + ";Data source='"
+                    + str + "'";
                 oleCon = new OleDbConnection(ConStr);
                 oleCon.Open();
                 return true;
@@ -217,20 +219,20 @@ namespace Common
          */
         public bool insertOLE(string sql, string fileName)
         {
-            //把文件读进流
-            FileStream fs = File.OpenRead(fileName);
-            //初始化一个流大小的byte数组
-            byte[] content = new byte[fs.Length];
-            //把流读入byte数组中
-            fs.Read(content, 0, content.Length);
-            fs.Close();
-            if (fs == null)
-            {
-                errMsg = "要打开的文件为空";
-                return false;
-            }
             try
             {
+                //把文件读进流
+                FileStream fs = File.OpenRead(fileName);
+                //初始化一个流大小的byte数组
+                byte[] content = new byte[fs.Length];
+                //把流读入byte数组中
+                fs.Read(content, 0, content.Length);
+                fs.Close();
+                if (fs == null)
+                {
+                    errMsg = "要打开的文件为空";
+                    return false;
+                }
                 comm = new OleDbCommand();
                 comm.Connection = oleCon;
                 comm.CommandType = CommandType.Text;
@@ -274,11 +276,9 @@ namespace Common
                 }
                 // 指定一个路径和文件名
                 // 保存文件
-                FileStream stmBlobWriter;
                 FileInfo f = new FileInfo(ExportFile);
-                stmBlobWriter = f.Open(FileMode.Create);
-                stmBlobWriter.Write(blob, 0, blob.Length);
-                stmBlobWriter.Close();
+                using (FileStream stmBlobWriter = f.Open(FileMode.Create))
+                    stmBlobWriter.Write(blob, 0, blob.Length);
                 return true;
             }
             catch (Exception e)
@@ -338,7 +338,7 @@ namespace Common
                 if (blob == null)
                 {//当数据库中没有对应的记录时
                     errMsg = "数据库中不存在该内容";
-                    return errMsg;
+                    return null;
                 }
                 return Encoding.Unicode.GetString(blob);
 
@@ -346,7 +346,7 @@ namespace Common
             catch (Exception e)
             {
                 errMsg = e.ToString();
-                return errMsg;
+                return null;
             }
         }
 

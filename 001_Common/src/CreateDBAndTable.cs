@@ -89,8 +89,8 @@ namespace Common
                 ADOX.Catalog Cat = new ADOX.CatalogClass();
                 // The password and user id go into the connection string verbatim, so a quote or
                 // semicolon in either changes how the string is parsed.
-                string valueString = String.Format("Provider = Microsoft.Jet.OLEDB.4.0;Jet OLEDB:DataBase Password='"+password+"';User Id=" + userid + 
-                                                   ";Data source='"+dbpath+"'");
+                string valueString = "Provider = Microsoft.Jet.OLEDB.4.0;Jet OLEDB:DataBase Password='"+password+"';User Id=" + userid +
+                                     ";Data source='"+dbpath+"'";
                 Cat.Create(valueString);
                 //释放资源，一定要释放下面这两个资源，要不删除不掉Access数据文件，因为那文件一直被进程使用
                 Marshal.FinalReleaseComObject(Cat.ActiveConnection);
@@ -113,11 +113,12 @@ namespace Common
         ///<param name="createsql">create table tableuser(user_id counter(1,1) primary key,username not null unique,password not null) </param>
         public bool CreateTable_OLEDB(string dbpath, string tablename, string createsql)
         {
+            OleDbConnection conn = null;
             try
             {
                 // dbpath is again a bare file path; the provider prefix is added here.
                 string connString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dbpath;
-                OleDbConnection conn = new OleDbConnection(connString);
+                conn = new OleDbConnection(connString);
                 if (conn.State == ConnectionState.Closed)
                 {
                     conn.Open();
@@ -157,8 +158,6 @@ namespace Common
                     OleDbCommand cmdone = new OleDbCommand(createsql, conn);
                     cmdone.ExecuteNonQuery();
                 }
-                // Close is reached only on success; if a command throws, the connection is left
-                // open until it is collected.
                 conn.Close();
                 return true;
             }
@@ -166,6 +165,11 @@ namespace Common
             {
                 errMsg = ex.Message;
                 return false;
+            }
+            finally
+            {
+                // If a command throws, the connection is closed here.
+                if (conn != null) conn.Close();
             }
         }
         /// <summary>
@@ -179,11 +183,12 @@ namespace Common
         ///<param name="createsql">create table tableuser(user_id counter(1,1) primary key,username not null unique,password not null) </param>
         public bool CreateTable_OLEDB(string dbpath, string password, string userid, string tablename, string createsql)
         {
+            OleDbConnection conn = null;
             try
             {
-                string connString = String.Format("Provider = Microsoft.Jet.OLEDB.4.0;Jet OLEDB:DataBase Password='" + password +
-                                                  "';User Id=" + userid + ";Data source='" + dbpath + "'");
-                OleDbConnection conn = new OleDbConnection(connString);
+                string connString = "Provider = Microsoft.Jet.OLEDB.4.0;Jet OLEDB:DataBase Password='" + password +
+                                    "';User Id=" + userid + ";Data source='" + dbpath + "'";
+                conn = new OleDbConnection(connString);
                 if (conn.State == ConnectionState.Closed)
                 {
                     conn.Open();
@@ -225,6 +230,10 @@ namespace Common
             {
                 errMsg = ex.Message;
                 return false;
+            }
+            finally
+            {
+                if (conn != null) conn.Close();
             }
         }
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Data.Odbc;
 using System.Data;
+using System.Text.RegularExpressions;
 
 namespace Common
 {
@@ -151,14 +152,19 @@ namespace Common
             using (OdbcConnection cn = new OdbcConnection(conStr))
             {
                 OdbcCommand cmd = cn.CreateCommand();
-                string sql = "insert into [" + filename + "]" + shuju;
+                // Each {n} of shuju, quoted or not, becomes a parameter that takes column n of the row.
+                MatchCollection marks = Regex.Matches(shuju, @"'?\{(\d+)\}'?");
+                string sql = "insert into [" + filename + "]" + Regex.Replace(shuju, @"'?\{(\d+)\}'?", "?");
                 _ErrInfo = "";
                 try
                 {
                     cn.Open();
+                    cmd.CommandText = sql;
                     foreach (DataRow dr in dt.Rows)
                     {
-                        cmd.CommandText = string.Format(sql, dr[0], dr[1], dr[2]);
+                        cmd.Parameters.Clear();
+                        foreach (Match mark in marks)
+                            cmd.Parameters.Add(new OdbcParameter("@" + mark.Groups[1].Value, dr[int.Parse(mark.Groups[1].Value)]));
                         cmd.ExecuteNonQuery();
                     }
                     relust = true;

@@ -150,7 +150,7 @@ namespace Common
                                 object iRangeBeginIndex_ks = wordRange_ks.Text.IndexOf(rangeBegin);
                                 // The end offset points just past the end marker. If the end
                                 // marker is absent, IndexOf gives -1 and the end becomes
-                                // rangeEnd.Length - 1.
+                                // rangeEnd.Length - 1, which the range check below refuses.
                                 object iRangeEndIndex_ks = wordRange_ks.Text.IndexOf(rangeEnd) + rangeEnd.Length;
                                 object iRangeBeginIndex_da = wordRange_da.Text.IndexOf(rangeBegin);
                                 object iRangeEndIndex_da = wordRange_da.Text.IndexOf(rangeEnd) + rangeEnd.Length;
@@ -246,10 +246,10 @@ namespace Common
                                 }
                                 #endregion
 
-                                // Formatting and text checks run only when both markers give a
-                                // non-negative range with begin <= end in both documents.
+                                // Formatting and text checks run only when both markers are found
+                                // and begin <= end in both documents.
                                 // Otherwise the scoring point stays at 0.
-                                if ((int)iRangeBeginIndex_ks >= 0 && (int)iRangeEndIndex_ks >= 0 && (int)iRangeBeginIndex_ks <= (int)iRangeEndIndex_ks && (int)iRangeBeginIndex_da >= 0 && (int)iRangeEndIndex_da >= 0 && (int)iRangeBeginIndex_da <= (int)iRangeEndIndex_da)
+                                if ((int)iRangeBeginIndex_ks >= 0 && (int)iRangeEndIndex_ks >= rangeEnd.Length && (int)iRangeBeginIndex_ks <= (int)iRangeEndIndex_ks && (int)iRangeBeginIndex_da >= 0 && (int)iRangeEndIndex_da >= rangeEnd.Length && (int)iRangeBeginIndex_da <= (int)iRangeEndIndex_da)
                                 {
                                     // The whole-body ranges are replaced here with the marked
                                     // ranges, so every case below reads only the marked text.

@@ -42,7 +42,9 @@ namespace Common
         {
             try
             {
-                ConStr = string.Format("Data Source=" + ip + ";Initial Catalog=" + str + ";Max Pool Size = 512;");
+                if (sqlCnt != null)
+                    closeConnect();
+                ConStr = "Data Source=" + ip + ";Initial Catalog=" + str + ";Integrated Security=SSPI;Max Pool Size = 512;";
                 sqlCnt = new SqlConnection(ConStr);
 
                 sqlCnt.Open();//打开数据库
@@ -66,8 +68,10 @@ namespace Common
         {
             try
             {
-                ConStr = string.Format("Data Source=" + ip + ";Initial " +
-                    "Catalog=" + str + ";uid=" + userid + ";pwd=" + password + ";");//创建连接                        
+                if (sqlCnt != null)
+                    closeConnect();
+                ConStr = "Data Source=" + ip + ";Initial " +
+                    "Catalog=" + str + ";uid=" + userid + ";pwd=" + password + ";";//创建连接
                 sqlCnt = new SqlConnection(ConStr);
                 sqlCnt.Open();
                 return true;
@@ -89,8 +93,8 @@ namespace Common
             {
                 if (sqlCnt != null)
                     closeConnect();
-                ConStr = string.Format("Data Source=" + ip + "," + port + ";Initial " +
-                    "Catalog=" + str + ";uid=" + userid + ";pwd=" + password + ";");//创建连接                        
+                ConStr = "Data Source=" + ip + "," + port + ";Initial " +
+                    "Catalog=" + str + ";uid=" + userid + ";pwd=" + password + ";";//创建连接
                 sqlCnt = new SqlConnection(ConStr);
                 sqlCnt.Open();
                 return true;
@@ -214,23 +218,22 @@ namespace Common
          */
         public bool insertOLE(string sql, string fileName)
         {
-            //把文件读进流
-            FileStream fs = File.OpenRead(fileName);
-            //初始化一个流大小的byte数组
-            byte[] content = new byte[fs.Length];
-            //把流读入byte数组中
-            fs.Read(content, 0, content.Length);
-            fs.Close();
-
             int flag = 0;//标记
-            if (fs == null)
-            {
-                errMsg = "要打开的文件为空";
-                return false;
-            }
-
             try
             {
+                //把文件读进流
+                FileStream fs = File.OpenRead(fileName);
+                //初始化一个流大小的byte数组
+                byte[] content = new byte[fs.Length];
+                //把流读入byte数组中
+                fs.Read(content, 0, content.Length);
+                fs.Close();
+                if (fs == null)
+                {
+                    errMsg = "要打开的文件为空";
+                    return false;
+                }
+
                 if (sqlCnt.State == ConnectionState.Closed)
                     sqlCnt.Open();
                 if (comm == null)
@@ -278,6 +281,7 @@ namespace Common
             {
                 comm = new SqlCommand();
                 comm.Connection = sqlCnt;
+                comm.Transaction = sqlTransaction;
                 comm.CommandType = CommandType.Text;
                 comm.CommandText = sql;
                 if (sqlCnt.State == ConnectionState.Closed) sqlCnt.Open();
@@ -290,11 +294,9 @@ namespace Common
 
                 // 指定一个路径和文件名
                 // 保存文件
-                FileStream stmBlobWriter;
                 FileInfo f = new FileInfo(filename);
-                stmBlobWriter = f.Open(FileMode.Create);
-                stmBlobWriter.Write(blob, 0, blob.Length);
-                stmBlobWriter.Close();
+                using (FileStream stmBlobWriter = f.Open(FileMode.Create))
+                    stmBlobWriter.Write(blob, 0, blob.Length);
 
 
                 return true;
@@ -316,6 +318,7 @@ namespace Common
             {
                 comm = new SqlCommand();
                 comm.Connection = sqlCnt;
+                comm.Transaction = sqlTransaction;
                 comm.CommandType = CommandType.Text;
                 comm.CommandText = sql;
                 if (sqlCnt.State == ConnectionState.Closed)//如果数据库连接关闭则打开MsSqlServer数据库连接

@@ -89,15 +89,15 @@ namespace Common
             try
             {
                 System.IO.FileStream fs = new System.IO.FileStream(FileToZip, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                // The entry name is only the file name, with no folder, so two files with the same
-                // name overwrite each other on extraction.
-                ZipEntry ZipEn = new ZipEntry(FileToZip.Substring(FileToZip.LastIndexOf("\\") + 1));
-                ZipStream.PutNextEntry(ZipEn);
-                byte[] buffer = new byte[16384];
-                int size = fs.Read(buffer, 0, buffer.Length);
-                ZipStream.Write(buffer, 0, size);
                 try
                 {
+                    // The entry name is only the file name, with no folder, so two files with the
+                    // same name overwrite each other on extraction.
+                    ZipEntry ZipEn = new ZipEntry(FileToZip.Substring(FileToZip.LastIndexOf("\\") + 1));
+                    ZipStream.PutNextEntry(ZipEn);
+                    byte[] buffer = new byte[16384];
+                    int size = fs.Read(buffer, 0, buffer.Length);
+                    ZipStream.Write(buffer, 0, size);
                     // The loop ends once the total bytes read reach the file length. A file that
                     // shrinks while being read makes Read return 0 forever, so the loop never
                     // ends.
@@ -110,7 +110,8 @@ namespace Common
                 }
                 catch
                 {
-                   // Returning here leaves fs open, and the source file is not deleted.
+                   // The source file is closed and not deleted.
+                   fs.Close();
                    return false;
                 }
                 fs.Close();
@@ -174,14 +175,14 @@ namespace Common
                 foreach (string t_path in path)
                 {
                     System.IO.FileStream fs = new System.IO.FileStream(t_path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                    ZipEntry ZipEn = new ZipEntry(t_path.Substring(num));
-                    ZipStream.PutNextEntry(ZipEn);                    
-                    // The buffer is 1 MB and is allocated again for every file.
-                    byte[] buffer = new byte[1048576];
-                    int size = fs.Read(buffer, 0, buffer.Length);
-                    ZipStream.Write(buffer, 0, size);
                     try
                     {
+                        ZipEntry ZipEn = new ZipEntry(t_path.Substring(num));
+                        ZipStream.PutNextEntry(ZipEn);
+                        // The buffer is 1 MB and is allocated again for every file.
+                        byte[] buffer = new byte[1048576];
+                        int size = fs.Read(buffer, 0, buffer.Length);
+                        ZipStream.Write(buffer, 0, size);
                         while (size < fs.Length)
                         {
                             int sizeRead = fs.Read(buffer, 0, buffer.Length);
@@ -213,11 +214,13 @@ namespace Common
         /// <returns></returns>
         public bool unZipFile(string inZip_path, string outDirectory_path)  //解压
         {
+            // The local ZipStream hides the static field, so unzipping does not touch an archive
+            // being built.
+            ZipInputStream ZipStream = null;
+            FileStream FileStrm = null;
             try
             {
-                // The local ZipStream hides the static field, so unzipping does not touch an
-                // archive being built.
-                ZipInputStream ZipStream = new ZipInputStream(File.OpenRead(inZip_path));
+                ZipStream = new ZipInputStream(File.OpenRead(inZip_path));
                 ZipEntry ZipEn;
                 string path=outDirectory_path;
                 string strPath = " ";
@@ -241,11 +244,10 @@ namespace Common
                     // branch is taken for every entry, and the two else branches below never run.
                     if (PathName != " ")
                     {
-                        // path is updated only when the folder is created here. For an entry whose
-                        // folder already exists, path keeps the value set by the previous entry.
-                        if (!Directory.Exists(outDirectory_path + "\\" + PathName))
+                        // path is the entry's own folder, created here when it does not exist yet.
+                        path = outDirectory_path + "\\" + PathName;
+                        if (!Directory.Exists(path))
                         {
-                            path = outDirectory_path + "\\" + PathName;
                             Directory.CreateDirectory(path);
                         }
                     }
@@ -258,8 +260,8 @@ namespace Common
                         if (PathName.IndexOf("\\") > 0)
                             path = outDirectory_path + "\\" + PathName;
                     }
-                    // This matches only when PathName is exactly the cut-down strPath, which ends
-                    // in a backslash; a single-level folder name has none, so it does not match.
+                    // This matches when PathName is a single folder (or none), which strPath keeps
+                    // as it is.
                     if (PathName == strPath)
                     {
                         path = outDirectory_path + "\\" + strPath;
@@ -268,7 +270,7 @@ namespace Common
                     {
                         // An existing file is overwritten. The entry is read until Read returns 0,
                         // which marks the end of this entry.
-                        FileStream FileStrm = File.Create(path + "\\" + FileName);
+                        FileStrm = File.Create(path + "\\" + FileName);
                         int size = 2048;
                         byte[] data = new byte[2048];
                         while (true)
@@ -284,14 +286,18 @@ namespace Common
                         FileStrm.Close();
                     }
                 }
-                // The input stream is closed only on success; an exception leaves the zip file
-                // open.
                 ZipStream.Close();
                 return true;
             }
             catch
             {
                 return false;
+            }
+            finally
+            {
+                // On a failure the zip file and the file being written are closed here.
+                if (FileStrm != null) FileStrm.Close();
+                if (ZipStream != null) ZipStream.Close();
             }
         }
         /// <summary>
@@ -303,9 +309,11 @@ namespace Common
         /// <returns></returns>
         public bool unZipFile(string inZip_path, string outDirectory_path,string password)  //解压
         {
+            ZipInputStream ZipStream = null;
+            FileStream FileStrm = null;
             try
             {
-                ZipInputStream ZipStream = new ZipInputStream(File.OpenRead(inZip_path));
+                ZipStream = new ZipInputStream(File.OpenRead(inZip_path));
                 // The password must be set before GetNextEntry so that encrypted entries can be
                 // read.
                 ZipStream.Password = password;
@@ -325,9 +333,9 @@ namespace Common
                     string FileName = Path.GetFileName(ZipEn.Name);
                     if (PathName != " ")
                     {
-                        if (!Directory.Exists(outDirectory_path + "\\" + PathName))
+                        path = outDirectory_path + "\\" + PathName;
+                        if (!Directory.Exists(path))
                         {
-                            path = outDirectory_path + "\\" + PathName;
                             Directory.CreateDirectory(path);
                         }
                     }
@@ -346,7 +354,7 @@ namespace Common
                     }
                     if (FileName != String.Empty)
                     {
-                        FileStream FileStrm = File.Create(path + "\\" + FileName);
+                        FileStrm = File.Create(path + "\\" + FileName);
                         int size = 2048;
                         byte[] data = new byte[2048];
                         while (true)
@@ -368,6 +376,11 @@ namespace Common
             catch
             {
                 return false;
+            }
+            finally
+            {
+                if (FileStrm != null) FileStrm.Close();
+                if (ZipStream != null) ZipStream.Close();
             }
         }
 
@@ -392,9 +405,10 @@ namespace Common
         {
             string tempName = "";
             List<string> tempList = new List<string>();
+            ZipInputStream ZipStream = null;
             try
             {
-                ZipInputStream ZipStream = new ZipInputStream(File.OpenRead(inZip_path));
+                ZipStream = new ZipInputStream(File.OpenRead(inZip_path));
                 ZipStream.Password = password;
                 ZipEntry ZipEn;
                 string path = outDirectory_path;
@@ -447,6 +461,10 @@ namespace Common
                 // exception type are lost.
                 throw new Exception(ex.Message);
             }
+            finally
+            {
+                if (ZipStream != null) ZipStream.Close();
+            }
             return tempList;
         }
     }
@@ -473,7 +491,7 @@ namespace Common
                 ftpUriString = "ftp://" + ip + ":" + port;
                 networkCredential = new NetworkCredential(user, password);
                 // Connecting succeeds only when listing the current directory succeeds; the reason
-                // for a failure is not stored in errMesg when the response is null.
+                // for a failure is left in errMesg.
                 if(ShowFtpFileAndDirectory())
                 {
                     bol = true;
@@ -501,15 +519,15 @@ namespace Common
                 s.Connect(ip, num_port);
                 // Any greeting at all counts as connected; the user name and password are not
                 // checked here.
-                s.Client.Receive(bytes);
+                int received = s.Client.Receive(bytes);
+                s.Close();
 
                 ftpUriString = "ftp://" + ip + ":" + port;
                 networkCredential = new NetworkCredential(user, password);
 
-                string result = System.Text.Encoding.ASCII.GetString(bytes); //返回码
-                // The 1024-byte buffer decodes to 1024 characters, never to a single space, so
-                // this always returns true once Receive completes.
-                if (result != " " )
+                string result = System.Text.Encoding.ASCII.GetString(bytes, 0, received); //返回码
+                // A server that closes the connection without a greeting gives an empty result.
+                if (result != "" )
                 {
                     return true;
                 }
@@ -601,10 +619,11 @@ namespace Common
                 response = (FtpWebResponse)request.GetResponse();
                 return response;
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                // Any failure, including an FTP error reply, comes back as null, and its message
-                // is lost.
+                // Any failure, including an FTP error reply, comes back as null, with its message
+                // in errMesg.
+                errMesg = e.Message;
                 return null;
             }
         }
@@ -629,13 +648,19 @@ namespace Common
                 fileStream = fileInfo.OpenRead();
 
                 Stream strm = request.GetRequestStream();
-                int contentLen = fileStream.Read(buff, 0, buffLength);
-                while (contentLen != 0)
+                try
                 {
-                    strm.Write(buff, 0, contentLen);
-                    contentLen = fileStream.Read(buff, 0, buffLength);
+                    int contentLen = fileStream.Read(buff, 0, buffLength);
+                    while (contentLen != 0)
+                    {
+                        strm.Write(buff, 0, contentLen);
+                        contentLen = fileStream.Read(buff, 0, buffLength);
+                    }
                 }
-                strm.Close();
+                finally
+                {
+                    strm.Close();
+                }
                 fileStream.Close();
                 // The upload is complete only once the response is received after the request
                 // stream is closed.
@@ -645,7 +670,7 @@ namespace Common
                     bl = false;
                     return bl;
                 }
-
+                response.Close();
                 bl = true;
             }
             catch (Exception e)
@@ -681,13 +706,19 @@ namespace Common
                 fileStream = fileInfo.OpenRead();
 
                 Stream strm = request.GetRequestStream();
-                int contentLen = fileStream.Read(buff, 0, buffLength);
-                while (contentLen != 0)
+                try
                 {
-                    strm.Write(buff, 0, contentLen);
-                    contentLen = fileStream.Read(buff, 0, buffLength);
+                    int contentLen = fileStream.Read(buff, 0, buffLength);
+                    while (contentLen != 0)
+                    {
+                        strm.Write(buff, 0, contentLen);
+                        contentLen = fileStream.Read(buff, 0, buffLength);
+                    }
                 }
-                strm.Close();
+                finally
+                {
+                    strm.Close();
+                }
                 fileStream.Close();
                 FtpWebResponse response = GetFtpResponse(request);
                 if (response == null)
@@ -695,6 +726,7 @@ namespace Common
                     bl = false;
                     return bl;
                 }
+                response.Close();
                 bl = true;
             }
             catch (Exception e)
@@ -734,12 +766,13 @@ namespace Common
         public bool DownloadFile(string filePath,string filename)
         {
             FileStream outputStream = null;
+            FtpWebResponse response = null;
             try
             {
                 string uri = GetUriString(filename);
                 
                 FtpWebRequest request = CreateFtpWebRequest(uri, WebRequestMethods.Ftp.DownloadFile);
-                FtpWebResponse response = GetFtpResponse(request);
+                response = GetFtpResponse(request);
                 if (response == null)
                 {
                     bl = false;
@@ -772,6 +805,8 @@ namespace Common
             {
                 if (outputStream != null)
                     outputStream.Dispose();
+                if (response != null)
+                    response.Close();
             }
             return bl;
         }
@@ -785,13 +820,14 @@ namespace Common
         public bool DownloadFile(string filePath, string filename, string dirname)
         {
             FileStream outputStream = null;
+            FtpWebResponse response = null;
             try
             {
                 // The remote path includes dirname, but the local file is named by filename alone.
                 string uri = GetUriString(dirname + "\\" + filename);
 
                 FtpWebRequest request = CreateFtpWebRequest(uri, WebRequestMethods.Ftp.DownloadFile);
-                FtpWebResponse response = GetFtpResponse(request);
+                response = GetFtpResponse(request);
                 if (response == null)
                 {
                     bl = false;
@@ -821,6 +857,8 @@ namespace Common
             {
                 if (outputStream != null)
                     outputStream.Dispose();
+                if (response != null)
+                    response.Close();
             }
             return bl;
         }

@@ -39,6 +39,11 @@ namespace System.Data.Odbc
         internal override Connection BaseConnection { get { return Connection; } }
     }
 
+    public class OdbcParameter : Parameter
+    {
+        public OdbcParameter(string name, object value) : base(name) { Value = value; }
+    }
+
     public class OdbcDataAdapter : DataAdapter
     {
         public OdbcDataAdapter(string sql, string connectionString)

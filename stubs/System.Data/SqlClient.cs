@@ -33,7 +33,11 @@ namespace System.Data.SqlClient
     public class SqlTransaction
     {
         private readonly SqlConnection m_pConnection;
-        internal SqlTransaction(SqlConnection connection) { m_pConnection = connection; }
+        private readonly SqliteTransaction m_pInner;
+        internal SqlTransaction(SqlConnection connection) { m_pConnection = connection; m_pInner = connection.ActiveTransaction; }
+
+        /// <summary>Neither committed nor rolled back yet.</summary>
+        internal bool Pending { get { return m_pInner != null && m_pConnection.ActiveTransaction == m_pInner; } }
 
         public void Commit() { m_pConnection.ActiveTransaction.Commit(); m_pConnection.ActiveTransaction = null; }
         public void Rollback() { m_pConnection.ActiveTransaction.Rollback(); m_pConnection.ActiveTransaction = null; }
@@ -46,6 +50,13 @@ namespace System.Data.SqlClient
         public SqlConnection Connection { get; set; }
         public SqlTransaction Transaction { get; set; }
         internal override Connection BaseConnection { get { return Connection; } }
+
+        /// <summary>As on SQL Server, a connection with a pending transaction runs only commands that carry it.</summary>
+        internal override void Validate()
+        {
+            if (Connection != null && Connection.ActiveTransaction != null && (Transaction == null || !Transaction.Pending))
+                throw new InvalidOperationException("The command requires a transaction when its connection is in a pending local transaction.");
+        }
     }
 
     public class SqlParameter : Parameter

@@ -82,9 +82,13 @@ namespace StandIns.Sqlite
 
         internal abstract Connection BaseConnection { get; }
 
+        /// <summary>Throws where the provider refuses to run the command as it stands.</summary>
+        internal virtual void Validate() { }
+
         /// <summary>Parameters named in the SQL bind by name, the others by position ("?").</summary>
         internal SqliteCommand Build()
         {
+            Validate();
             string file;
             string sql = BaseConnection.Rewrite(CommandText, out file);
             SqliteConnection conn = BaseConnection.Inner(file);

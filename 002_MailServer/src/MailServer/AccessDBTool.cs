@@ -39,9 +39,9 @@ namespace MailServer
         {
             try
             {
-                // Jet 4.0 opens .mdb files and is available only to 32-bit processes. A brace in
-                // str makes String.Format throw, and connect returns false.
-                m_ConnectionStr = String.Format("Provider = Microsoft.Jet.OLEDB.4.0;Data Source=" + str, new object[0]);
+                // Jet 4.0 opens .mdb files and is available only to 32-bit processes.
+                if (m_pOleDbConn != null) closeConnect();
+                m_ConnectionStr = "Provider = Microsoft.Jet.OLEDB.4.0;Data Source=" + str;
                 m_pOleDbConn = new OleDbConnection(m_ConnectionStr);
                 // Opening here makes a missing or locked file fail in connect, with the exception
                 // text left in ErrMsg.
@@ -66,8 +66,9 @@ namespace MailServer
         {
             try
             {
-                m_ConnectionStr = String.Format("Provider = Microsoft.Jet.OLEDB.4.0;Password="+password+ ";User ID="
-                                                +userid+";Data Source=" + str, new object[0]);
+                if (m_pOleDbConn != null) closeConnect();
+                m_ConnectionStr = "Provider = Microsoft.Jet.OLEDB.4.0;Password="+password+ ";User ID="
+                                  +userid+";Data Source=" + str;
                 m_pOleDbConn = new OleDbConnection(m_ConnectionStr);
                 m_pOleDbConn.Open();
                 return true;
@@ -181,19 +182,18 @@ namespace MailServer
 
         public bool insertOLE(string sql, string fileName)
         {
-            // These lines are outside the try, so a missing file throws to the caller rather than
-            // returning false.
-            FileStream fs = File.OpenRead(fileName);
-            byte[] bi = new byte[fs.Length];
-            fs.Read(bi, 0, bi.Length);
-            fs.Close();
-            if (fs == null)
-            {
-                m_ErrMsg = "图片不可用";
-                return false;
-            }
             try
             {
+                // A missing file returns false through the catch.
+                FileStream fs = File.OpenRead(fileName);
+                byte[] bi = new byte[fs.Length];
+                fs.Read(bi, 0, bi.Length);
+                fs.Close();
+                if (fs == null)
+                {
+                    m_ErrMsg = "图片不可用";
+                    return false;
+                }
                 m_pOleDbComm = new OleDbCommand();
                 m_pOleDbComm.Connection = m_pOleDbConn;
                 m_pOleDbComm.CommandType = CommandType.Text;
@@ -232,12 +232,10 @@ namespace MailServer
                     m_ErrMsg = "图片不可用";
                     return false;
                 }
-                FileStream fs;
                 FileInfo file1 = new FileInfo(fn);
                 // An existing file with this name is overwritten.
-                fs = file1.Open(FileMode.Create);
-                fs.Write(b, 0, b.Length);
-                fs.Close();
+                using (FileStream fs = file1.Open(FileMode.Create))
+                    fs.Write(b, 0, b.Length);
                 return true;
             }
             catch (Exception e)

@@ -40,19 +40,18 @@ namespace MailServer
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        // A null cell gives "" here, so the Substring below throws
-                        // ArgumentOutOfRangeException. Any address without '@' does the same, and
-                        // entries written for earlier rows stay in the files.
+                        // A null cell gives "" here; a row without '@' is skipped.
                         string mailTo = dt.Rows[i][0].ToString().Trim();//邮箱地址
+                        if (mailTo.IndexOf('@') < 0) continue;
                         string domain = mailTo.Substring(0, mailTo.IndexOf('@'));//用户名
                         string user = mailTo.Substring(mailTo.IndexOf('@') + 1);//域名
 
                         // Duplicates are checked only against this call's rows, not against
-                        // entries already in the files. Only the first address with a given part
-                        // before '@' gets user and address entries.
-                        if (!domains.Contains(domain))
+                        // entries already in the files. Each distinct address gets user and
+                        // address entries.
+                        if (!domains.Contains(mailTo))
                         {
-                            domains.Add(domain);
+                            domains.Add(mailTo);
                             // The same ID joins the user entry to its address entry.
                             string ID = Guid.NewGuid().ToString();
                             string[,] str13 = new string[10, 2]{ 
@@ -152,12 +151,13 @@ namespace MailServer
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     string mailTo = dt.Rows[i][0].ToString().Trim();//邮箱地址
+                    if (mailTo.IndexOf('@') < 0) continue;
                     string domain = mailTo.Substring(0, mailTo.IndexOf('@'));//用户名
                     string user = mailTo.Substring(mailTo.IndexOf('@') + 1);//域名
 
-                    if (!domains.Contains(domain))
+                    if (!domains.Contains(mailTo))
                     {
-                        domains.Add(domain);
+                        domains.Add(mailTo);
                         string ID = Guid.NewGuid().ToString();
                         string[,] str13 = new string[10, 2]{ 
                                 {"ID",ID},

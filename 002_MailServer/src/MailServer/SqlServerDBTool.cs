@@ -40,12 +40,11 @@ namespace MailServer
         {
             try
             {
-                // The concatenated text is itself the format string, so a brace in ip or the
-                // database name makes String.Format throw, and connect returns false. SSPI logs in
-                // as the Windows account of the running process.
-                m_ConnectionStr = String.Format("Data Source=" + ip +
+                // SSPI logs in as the Windows account of the running process.
+                if (m_pSqlConn != null) closeConnect();
+                m_ConnectionStr = "Data Source=" + ip +
                     ";Initial Catalog=" + str +
-                    ";Integrated Security=SSPI", new object[0]);
+                    ";Integrated Security=SSPI";
 
                 // Opening here makes an unreachable server or a wrong database fail in connect.
                 // ErrMsg then holds the full exception text, stack trace included.
@@ -72,9 +71,10 @@ namespace MailServer
         {
             try
             {
-                m_ConnectionStr = String.Format("Data Source=" + ip + 
-                    ";Initial Catalog=" + str + 
-                    ";User ID=" + userid + ";password=" + password, new object[0]);
+                if (m_pSqlConn != null) closeConnect();
+                m_ConnectionStr = "Data Source=" + ip +
+                    ";Initial Catalog=" + str +
+                    ";User ID=" + userid + ";password=" + password;
 
                 m_pSqlConn = new SqlConnection ( m_ConnectionStr );
                 m_pSqlConn.Open ( );
@@ -101,9 +101,10 @@ namespace MailServer
             {
                 // SQL Server takes "host,port" for a TCP port, e.g. ip "dbhost" and port "1433"
                 // give "Data Source=dbhost,1433".
-                m_ConnectionStr = String.Format("Data Source=" + ip + "," + port +
+                if (m_pSqlConn != null) closeConnect();
+                m_ConnectionStr = "Data Source=" + ip + "," + port +
                     ";Initial Catalog=" + str +
-                    ";User ID=" + userid + ";password=" + password, new object[0]);
+                    ";User ID=" + userid + ";password=" + password;
 
                 m_pSqlConn = new SqlConnection(m_ConnectionStr);
                 m_pSqlConn.Open();
@@ -226,19 +227,18 @@ namespace MailServer
         /// <returns>成功返回 true；失败返回 false</returns>
         public bool insertOLE(string sql, string fileName)
         {
-            // These lines are outside the try, so a missing or locked file throws to the caller
-            // instead of returning false.
-            FileStream fs = File.OpenRead(fileName);
-            byte[] bi = new byte[fs.Length];
-            fs.Read(bi, 0, bi.Length);
-            fs.Close();
-            if (fs == null)
-            {
-                m_ErrMsg = "图片不可用";
-                return false;
-            }
             try
             {
+                // A missing or locked file returns false through the catch.
+                FileStream fs = File.OpenRead(fileName);
+                byte[] bi = new byte[fs.Length];
+                fs.Read(bi, 0, bi.Length);
+                fs.Close();
+                if (fs == null)
+                {
+                    m_ErrMsg = "图片不可用";
+                    return false;
+                }
                 if (m_pSqlConn.State == ConnectionState.Closed) m_pSqlConn.Open();
                 m_pSqlComm = new SqlCommand(sql, m_pSqlConn);
                 // sql must contain an @IMG placeholder. The size is the file's byte count, e.g. a
@@ -279,12 +279,10 @@ namespace MailServer
                     m_ErrMsg = "图片不可用";
                     return false;
                 }
-                FileStream fs;
                 FileInfo file1 = new FileInfo(filename);
                 // FileMode.Create overwrites an existing file of the same name.
-                fs = file1.Open(FileMode.Create);
-                fs.Write(b, 0, b.Length);
-                fs.Close();
+                using (FileStream fs = file1.Open(FileMode.Create))
+                    fs.Write(b, 0, b.Length);
                 return true;
             }
             catch (Exception e)

@@ -150,15 +150,16 @@ namespace RemoteAccountSync
                                     popClient.Dispose();
                             }
                         }
-                        catch
+                        catch (Exception x)
                         {
+                            MailServer.Log.AddLog.Write(m_pVServer.Name, x);
                         }
 					}
 
 				}
-				// Reached even when some accounts failed, because per-account errors are swallowed
-				// above. If loading users or accounts throws, the time is not moved, so the next
-				// tick retries.
+				// Reached even when some accounts failed, because per-account errors are logged
+				// above and the loop goes on. If loading users or accounts throws, the time is not
+				// moved, so the next tick retries.
 				m_LastRetrieveTime = DateTime.Now;
 			}
 			catch ( Exception x)
