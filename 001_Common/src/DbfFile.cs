@@ -153,8 +153,9 @@ namespace Common
             {
                 OdbcCommand cmd = cn.CreateCommand();
                 // Each {n} of shuju, quoted or not, becomes a parameter that takes column n of the row.
-                MatchCollection marks = Regex.Matches(shuju, @"'?\{(\d+)\}'?");
-                string sql = "insert into [" + filename + "]" + Regex.Replace(shuju, @"'?\{(\d+)\}'?", "?");
+                Regex placeholder = new Regex(@"'?\{(\d+)\}'?");
+                MatchCollection marks = placeholder.Matches(shuju);
+                string sql = "insert into [" + filename + "]" + placeholder.Replace(shuju, "?");
                 _ErrInfo = "";
                 try
                 {
