@@ -29,12 +29,12 @@ namespace MailServer
         /// <param name="sql">sql语句</param>
         public void GetMailTo(string sql)
         {
+            List<string> addresses = new List<string>();
             List<string> domains = new List<string>();
-            List<string> users = new List<string>();
-            SqlServerDBTool test = new SqlServerDBTool();
-            if (test.connect(ip, port, "base", pwd, userid))
+            SqlServerDBTool dbTool = new SqlServerDBTool();
+            if (dbTool.connect(ip, port, "base", pwd, userid))
             {
-                DataTable dt = test.getDataTableFromTable(sql);
+                DataTable dt = dbTool.getDataTableFromTable(sql);
                 // An empty result writes nothing, not even the default entries, and logs nothing.
                 if (dt.Rows.Count > 0)
                 {
@@ -43,21 +43,21 @@ namespace MailServer
                         // A null cell gives "" here; a row without '@' is skipped.
                         string mailTo = dt.Rows[i][0].ToString().Trim();//邮箱地址
                         if (mailTo.IndexOf('@') < 0) continue;
-                        string domain = mailTo.Substring(0, mailTo.IndexOf('@'));//用户名
-                        string user = mailTo.Substring(mailTo.IndexOf('@') + 1);//域名
+                        string user = mailTo.Substring(0, mailTo.IndexOf('@'));//用户名
+                        string domain = mailTo.Substring(mailTo.IndexOf('@') + 1);//域名
 
                         // Duplicates are checked only against this call's rows, not against
                         // entries already in the files. Each distinct address gets user and
                         // address entries.
-                        if (!domains.Contains(mailTo))
+                        if (!addresses.Contains(mailTo))
                         {
-                            domains.Add(mailTo);
+                            addresses.Add(mailTo);
                             // The same ID joins the user entry to its address entry.
                             string ID = Guid.NewGuid().ToString();
-                            string[,] str13 = new string[10, 2]{ 
+                            string[,] userFields = new string[10, 2]{ 
                                 {"ID",ID},
-                                {"DomainName",domain},
-                                {"MailTo_DomainPart",domain},
+                                {"DomainName",user},
+                                {"MailTo_DomainPart",user},
                                 {"AddressType","3"},
                                 {"MailSizeLimit","0"},
                                 {"MaxNumberOfRecipients",""},
@@ -65,35 +65,35 @@ namespace MailServer
                                 {"Enabled","Yes"},
                                 {"Description","test"},
                                 {"CreationTime",DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")}};
-                            ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", str13);
+                            ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", userFields);
 
-                            string[,] str14 = new string[2, 2]{ 
+                            string[,] addressFields = new string[2, 2]{ 
                                 {"ID",ID},
                                 {"Address",mailTo}};
-                            ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", str14);
+                            ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", addressFields);
                         }
                         // This check is independent of the one above, so a row can add a user
                         // entry, a domain entry, both or neither.
-                        if (!users.Contains(user))
+                        if (!domains.Contains(domain))
                         {
-                            users.Add(user);
+                            domains.Add(domain);
 
-                            string[,] str12 = new string[3, 2]{
+                            string[,] domainFields = new string[3, 2]{
 					{"ID",Guid.NewGuid().ToString()},
 
-					{"DomainName",user},
+					{"DomainName",domain},
 
 					{"MailSizeLimit","0"}
 				};
-                            ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", str12);
+                            ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", domainFields);
                         }
                     }
 
                     // The default user, address and domain entries are added once per call, after
                     // all rows, and only when there was at least one row.
-                    string ID1 = Guid.NewGuid().ToString();
-                    string[,] str4 = new string[10, 2]{
-					{"ID",ID1},
+                    string defaultID = Guid.NewGuid().ToString();
+                    string[,] defaultUserFields = new string[10, 2]{
+					{"ID",defaultID},
 
 					{"DomainName","default"},
 
@@ -112,38 +112,38 @@ namespace MailServer
 
 					{"CreationTime",DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")}
 				};
-                    ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", str4);
+                    ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", defaultUserFields);
 
-                    string[,] str5 = new string[2, 2]{
-					{"ID",ID1},
+                    string[,] defaultAddressFields = new string[2, 2]{
+					{"ID",defaultID},
 
 					{"Address","default"}
 				};
-                    ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", str5);
+                    ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", defaultAddressFields);
 
-                    string[,] str6 = new string[3, 2]{
+                    string[,] defaultDomainFields = new string[3, 2]{
 					{"ID",Guid.NewGuid().ToString()},
 
 					{"DomainName","default"},
 
 					{"MailSizeLimit","0"}
 				};
-                    ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", str6);
+                    ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", defaultDomainFields);
                 }
             }
             else
             {
                 // On a failed connection nothing is written to the XML files; only the error is
                 // logged.
-                Common.ReadTxt.WriteTxt(path, logFile, "数据库", test.ErrMsg);
+                Common.ReadTxt.WriteTxt(path, logFile, "数据库", dbTool.ErrMsg);
             }
         }
 
         /// <param name="dt">datatable</param>
         public void GetMailToByDatatable(DataTable dt)
         {
+            List<string> addresses = new List<string>();
             List<string> domains = new List<string>();
-            List<string> users = new List<string>();
 
             // A null table throws NullReferenceException here.
             if (dt.Rows.Count > 0)
@@ -152,17 +152,17 @@ namespace MailServer
                 {
                     string mailTo = dt.Rows[i][0].ToString().Trim();//邮箱地址
                     if (mailTo.IndexOf('@') < 0) continue;
-                    string domain = mailTo.Substring(0, mailTo.IndexOf('@'));//用户名
-                    string user = mailTo.Substring(mailTo.IndexOf('@') + 1);//域名
+                    string user = mailTo.Substring(0, mailTo.IndexOf('@'));//用户名
+                    string domain = mailTo.Substring(mailTo.IndexOf('@') + 1);//域名
 
-                    if (!domains.Contains(mailTo))
+                    if (!addresses.Contains(mailTo))
                     {
-                        domains.Add(mailTo);
+                        addresses.Add(mailTo);
                         string ID = Guid.NewGuid().ToString();
-                        string[,] str13 = new string[10, 2]{ 
+                        string[,] userFields = new string[10, 2]{ 
                                 {"ID",ID},
-                                {"DomainName",domain},
-                                {"MailTo_DomainPart",domain},
+                                {"DomainName",user},
+                                {"MailTo_DomainPart",user},
                                 {"AddressType","3"},
                                 {"MailSizeLimit","0"},
                                 {"MaxNumberOfRecipients",""},
@@ -170,31 +170,31 @@ namespace MailServer
                                 {"Enabled","Yes"},
                                 {"Description","test"},
                                 {"CreationTime",DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")}};
-                        ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", str13);
+                        ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", userFields);
 
-                        string[,] str14 = new string[2, 2]{
+                        string[,] addressFields = new string[2, 2]{
                                 {"ID",ID},
                                 {"Address",mailTo}};
-                        ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", str14);
+                        ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", addressFields);
                     }
-                    if (!users.Contains(user))
+                    if (!domains.Contains(domain))
                     {
-                        users.Add(user);
+                        domains.Add(domain);
 
-                        string[,] str12 = new string[3, 2]{
+                        string[,] domainFields = new string[3, 2]{
 					{"ID",Guid.NewGuid().ToString()},
 
-					{"DomainName",user},
+					{"DomainName",domain},
 
 					{"MailSizeLimit","0"}
 				};
-                        ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", str12);
+                        ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", domainFields);
                     }
                 }
 
-                string ID1 = Guid.NewGuid().ToString();
-                string[,] str4 = new string[10, 2]{
-					{"ID",ID1},
+                string defaultID = Guid.NewGuid().ToString();
+                string[,] defaultUserFields = new string[10, 2]{
+					{"ID",defaultID},
 
 					{"DomainName","default"},
 
@@ -213,23 +213,23 @@ namespace MailServer
 
 					{"CreationTime",DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")}
 				};
-                ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", str4);
+                ReadXml.CreateXmlNode(path + usersXmlFile, "root", "user", defaultUserFields);
 
-                string[,] str5 = new string[2, 2]{
-					{"ID",ID1},
+                string[,] defaultAddressFields = new string[2, 2]{
+					{"ID",defaultID},
 
 					{"Address","default"}
 				};
-                ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", str5);
+                ReadXml.CreateXmlNode(path + userAddressesXmlFile, "root", "userAddresse", defaultAddressFields);
 
-                string[,] str6 = new string[3, 2]{
+                string[,] defaultDomainFields = new string[3, 2]{
 					{"ID",Guid.NewGuid().ToString()},
 
 					{"DomainName","default"},
 
 					{"MailSizeLimit","0"}
 				};
-                ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", str6);
+                ReadXml.CreateXmlNode(path + domainsXmlFile, "root", "domain", defaultDomainFields);
             }
             else
             {
