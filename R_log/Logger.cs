@@ -13,7 +13,7 @@ namespace R_log
         /// </summary>
         /// <param name="file">日志文件路径</param>
         /// <param name="entry">日志内容</param>
-        public static void DelPath(string file, string entry)
+        public static void WriteLog(string file, string entry)
         {
             File.AppendAllText(file, DateTime.Now.ToString("HH:mm:ss") + " " + entry + "\r\n");
         }

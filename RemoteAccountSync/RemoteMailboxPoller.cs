@@ -11,10 +11,6 @@ namespace RemoteAccountSync
 	/// </summary>
 	internal class RemoteMailboxPoller : IDisposable
 	{
-        /// <summary>
-        /// The timer ticks every 15 s, but mail is fetched only once m_Seconds have passed since
-        /// the last completed run.
-        /// </summary>
         private VirtualServer      m_pVServer;
         private IMailServerApi     m_pRecConApi;
         private bool               m_Enabled;
@@ -23,6 +19,10 @@ namespace RemoteAccountSync
 		private string             m_LogPath;
 		private bool               m_IsSync;
 		private System.Timers.Timer             m_pTimer;
+        /// <summary>
+        /// The timer ticks every 15 s, but mail is fetched only once m_Seconds have passed since
+        /// the last completed run.
+        /// </summary>
         private int m_Seconds;
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace RemoteAccountSync
 			// Backdated by 300 s to match the default m_Seconds, so the first tick after the timer
 			// starts is already due. Built at 10:00:00, last run is 9:55:00, and a tick at
 			// 10:00:15 finds 10:00:00 < 10:00:15.
-			m_LastRetrieveTime = DateTime.Now.AddMinutes(-5);;
+			m_LastRetrieveTime = DateTime.Now.AddMinutes(-5);
 			m_pTimer = new System.Timers.Timer();
 			// The fetch interval is rounded up to whole ticks. With 300 s a fetch runs roughly
 			// every 300–315 s.
@@ -80,7 +80,7 @@ namespace RemoteAccountSync
         private void m_Logger_WriteLog(object sender,LumiSoft.Net.Log.WriteLogEventArgs e)
 		{
 			// The yyMMdd part starts a new log file each day.
-			R_log.Logger.DelPath(m_LogPath + @"\GetPopMail(" + System.DateTime.Today.ToString("yyMMdd") + ").log", e.LogEntry);
+			R_log.Logger.WriteLog(m_LogPath + @"\GetPopMail(" + System.DateTime.Today.ToString("yyMMdd") + ").log", e.LogEntry);
 		}
 
         /// <summary>
