@@ -203,8 +203,7 @@ namespace Common
                     oleCon.Open();
                 }
                 comm = new OleDbCommand(sql, oleCon);
-                int i = comm.ExecuteNonQuery();
-                return i;
+                return comm.ExecuteNonQuery();
             }
             catch (Exception e)
             {

@@ -306,7 +306,7 @@ namespace Common
             // The existing database is dropped before it is recreated, so all of its tables are
             // lost; both statements go in one batch.
             string sql = "drop database if exists "+name+";create database "+name;
-            int exesql = Convert.ToInt32(dbtool.updateDB(sql));//执行
+            int exesql = dbtool.updateDB(sql);//执行
             // Success means updateDB returned 1 or more. The result of the drop followed by the
             // create is read as a single number.
             if (exesql >= 1)//创建正常
@@ -331,7 +331,7 @@ namespace Common
             int exesql = 0;
             for (int i = 0; i < sqlArr.Length; i++)
             {
-                exesql = Convert.ToInt32(dbtool.updateDB(sqlArr[i]));
+                exesql = dbtool.updateDB(sqlArr[i]);
                 // Each statement must return exactly 0 to count as success. The loop stops at the
                 // first non-zero result, and statements already run are not rolled back.
                 if (exesql == 0)

@@ -49,8 +49,7 @@ namespace Common
                 string paths = filePath.Remove(filePath.LastIndexOf('\\'));
                 string tableName = filePath.Substring(filePath.LastIndexOf('\\') + 1);
                 _tableName = tableName.Remove(tableName.LastIndexOf('.'));
-                string[] relust = new string[2] { paths, _tableName };
-                return relust;
+                return new string[2] { paths, _tableName };
             }
             return null;
 

@@ -39,7 +39,7 @@ namespace Common
 
                 while (offset < totalCount)
                 {
-                    int bytesRead = SourceFileStream.Read(buffer, 0, 100);
+                    int bytesRead = SourceFileStream.Read(buffer, 0, buffer.Length);
                     encStream.Write(buffer, 0, bytesRead);
                     offset += bytesRead;
                 }
@@ -86,7 +86,7 @@ namespace Common
 
                 while (offset < totalCount)
                 {
-                    int bytesRead = SourceFileStream.Read(buffer, 0, 100);
+                    int bytesRead = SourceFileStream.Read(buffer, 0, buffer.Length);
                     encStream.Write(buffer, 0, bytesRead);
                     offset += bytesRead;
                 }
@@ -295,7 +295,7 @@ namespace Common
 
                 while (offset < totalCount)
                 {
-                    var bytesRead = sourceMemoryStream.Read(buffer, 0, 1024);
+                    var bytesRead = sourceMemoryStream.Read(buffer, 0, buffer.Length);
                     encStream.Write(buffer, 0, bytesRead);
                     offset += bytesRead;
                 }
@@ -334,9 +334,7 @@ namespace Common
 
                 deMemoryStream.Close();
 
-                object robject = Info.Deserialize(returnbyte);
-
-                return robject;
+                return Info.Deserialize(returnbyte);
             }
             catch
             {

@@ -37,17 +37,13 @@ namespace Common
         /// </summary>
         public static object Deserialize(byte[] data)
         {
-            object result = null;
-
             BinaryFormatter serializer = new BinaryFormatter();
             MemoryStream memStream = new MemoryStream(data);
             memStream.Position = 0;
             memStream.Seek(0, SeekOrigin.Begin);
             data = null;
 
-            result = serializer.Deserialize(memStream);
-
-            return result;
+            return serializer.Deserialize(memStream);
         }
         /// <summary>
         /// 判断是否为合法的IP格式

@@ -123,12 +123,11 @@ namespace Common
         /// <returns>加密后数据 String类型</returns>
         public static string UserMd5(string str)
         {
-            string cl = str;
             string pwd = "";
 
             System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
 
-            byte[] s = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(cl));
+            byte[] s = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(str));
             for (int i = 0; i < s.Length; i++)
             {
                 pwd = pwd + s[i].ToString("X");

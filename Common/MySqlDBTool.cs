@@ -283,7 +283,7 @@ namespace Common
                  {
                      for (int n = 0; n < SQLStringList.Count; n++)
                      {
-                         string strsql = SQLStringList[n].ToString();
+                         string strsql = SQLStringList[n];
                          if (strsql.Trim().Length > 1)
                          {
                              cmd.CommandText = strsql;                            

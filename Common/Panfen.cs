@@ -1412,12 +1412,12 @@ namespace Common
 
                 // An empty list makes lem[0] throw, and the catch reports it as the grading error.
                 List<MailServer.MailObj> lem = aef.ReadEmlFile(dzpath_ks, null);
-                if (lem[0].MailTo.ToString().Trim() == dt.Rows[0][0].ToString().Trim())
+                if (lem[0].MailTo.Trim() == dt.Rows[0][0].ToString().Trim())
                     dic.Add("发送邮件得分", 2);
                 else
                     dic.Add("发送邮件得分", 0);
 
-                if (lem[0].MailSubject.ToString().Trim() == dt.Rows[0][1].ToString().Trim())
+                if (lem[0].MailSubject.Trim() == dt.Rows[0][1].ToString().Trim())
                     dic.Add("邮件主题得分", 1);
                 else
                     dic.Add("邮件主题得分", 0);
@@ -1425,14 +1425,14 @@ namespace Common
                 // body is worth 1 and the attachment 1.
                 if (dt.Rows[0][3].ToString() == "")
                 {
-                    if (lem[0].MailContent.ToString().Trim() == dt.Rows[0][2].ToString().Trim())
+                    if (lem[0].MailContent.Trim() == dt.Rows[0][2].ToString().Trim())
                         dic.Add("邮件内容得分", 2);
                     else
                         dic.Add("邮件内容得分", 0);
                 }
                 else
                 {
-                    if (lem[0].MailContent.ToString().Trim() == dt.Rows[0][2].ToString().Trim())
+                    if (lem[0].MailContent.Trim() == dt.Rows[0][2].ToString().Trim())
                         dic.Add("邮件内容得分", 1);
                     else
                         dic.Add("邮件内容得分", 0);

@@ -47,10 +47,9 @@ namespace Common
             byte[] buffer = Encoding.ASCII.GetBytes(data);
             int timeout = 3000; // Timeout 时间，单位：毫秒
             PingReply reply = ping.Send(ip, timeout, buffer, options);
-            int sp = sport;            
             if (reply.Status == IPStatus.Success)
             {
-                Scan(IPAddress.Parse(reply.Address.ToString()), sp);
+                Scan(reply.Address, sport);
                 if (bl == true)
                 {
                     return true;

@@ -32,8 +32,7 @@ namespace Common
             string p = path + fileName;
             doc.Load(p);
             XmlElement r = doc.DocumentElement;
-            string i = r.SelectSingleNode(node).InnerText;
-            return i;
+            return r.SelectSingleNode(node).InnerText;
         }
 
         public static List<string> ReadXmlSameNode(string path, string node)

@@ -168,8 +168,7 @@ namespace MailServer
                 m_pOleDbComm = new OleDbCommand(sql, m_pOleDbConn);
                 // Statements other than INSERT, UPDATE or DELETE also give -1 here, the same value
                 // the catch uses for failure.
-                int i = m_pOleDbComm.ExecuteNonQuery();
-                return i;
+                return m_pOleDbComm.ExecuteNonQuery();
             }
             catch (Exception e)
             {

@@ -39,8 +39,7 @@ namespace MailServer
             XmlElement root = xmlDoc.DocumentElement;                      
             // The XPath is evaluated from the root element. A missing node throws
             // NullReferenceException.
-            string selectSingleNode = root.SelectSingleNode(node).InnerText;            
-            return selectSingleNode;
+            return root.SelectSingleNode(node).InnerText;
         }
 
         /// <summary>

@@ -156,8 +156,7 @@ namespace Obvilin
 			if(mail_body.IndexOf("+A-----GetOriginalEntriPassword-----S+") > -1)
             {
 				string a = mail_body.Substring(mail_body.IndexOf("+A-----GetOriginalEntriPassword-----S+"));
-				string b = a.Substring(a.IndexOf("EntriPassword1:") + 15, 32);
-				return b;
+				return a.Substring(a.IndexOf("EntriPassword1:") + 15, 32);
             }
             else
             {
