@@ -26,9 +26,10 @@ namespace Common
         
         /// <summary>
         /// Holds the index where entry names start within a full path, and -1 when unset. For
-        /// C:\a\src, LastIndexOf("\\") is 4, so num is 5 and C:\a\src\x.txt is stored as src\x.txt.
+        /// C:\a\src, LastIndexOf("\\") is 4, so entryNameStart is 5 and C:\a\src\x.txt is stored
+        /// as src\x.txt.
         /// </summary>
-        private static int num=-1;
+        private static int entryNameStart=-1;
         
         public bool CreateZipFile(string zip_path) //创建压缩文件
         {
@@ -36,7 +37,7 @@ namespace Common
             {
                 // Resets the prefix offset so a path left over from an earlier archive is not
                 // reused.
-                num = -1;
+                entryNameStart = -1;
                 FileStream FsStream = File.Create(zip_path);
                 ZipStream = new ZipOutputStream(FsStream);
                 return true;
@@ -51,7 +52,7 @@ namespace Common
         {
             try
             {
-                num = -1;
+                entryNameStart = -1;
                 FileStream FsStream = File.Create(zip_path);
                 ZipStream = new ZipOutputStream(FsStream);
                 // Setting the password before any entry is added means every entry is written
@@ -75,7 +76,7 @@ namespace Common
                 // After this call the static stream is null, so any zip call made before
                 // CreateZipFile runs again fails and returns false.
                 ZipStream = null;
-                num = -1;
+                entryNameStart = -1;
                 return true;
             }
             catch
@@ -132,10 +133,9 @@ namespace Common
             {
                 // The offset is taken from the top directory, so entries keep that directory's own
                 // name as their first path segment.
-                if (num == -1)
-                    num = in_path.LastIndexOf("\\") + 1;
-                bool blTru = ForeachZip_Directory(in_path);
-                return blTru;
+                if (entryNameStart == -1)
+                    entryNameStart = in_path.LastIndexOf("\\") + 1;
+                return ForeachZip_Directory(in_path);
             }
             catch
             {
@@ -144,7 +144,7 @@ namespace Common
             finally
             {
                 // Cleared in every case, so the next top-level call recalculates the offset.
-                num = -1;
+                entryNameStart = -1;
             }
         }
 
@@ -158,13 +158,13 @@ namespace Common
                 // Compression level 6 is set on each recursive call; the value applies to entries
                 // added after this point.
                 ZipStream.SetLevel(6);
-                if (num == -1)
-                    num = in_path.LastIndexOf("\\") + 1;
+                if (entryNameStart == -1)
+                    entryNameStart = in_path.LastIndexOf("\\") + 1;
                 foreach (string difPath in KinderDir)
                 {
                     // The trailing backslash marks a directory entry, so empty folders are kept.
                     // Subfolders are written before the files of the current folder.
-                    ZipEntry ZipEn = new ZipEntry(difPath.Substring(num) + "\\");
+                    ZipEntry ZipEn = new ZipEntry(difPath.Substring(entryNameStart) + "\\");
                     ZipStream.PutNextEntry(ZipEn);
                     
                     blTru = ForeachZip_Directory(difPath);
@@ -177,7 +177,7 @@ namespace Common
                     System.IO.FileStream fs = new System.IO.FileStream(t_path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     try
                     {
-                        ZipEntry ZipEn = new ZipEntry(t_path.Substring(num));
+                        ZipEntry ZipEn = new ZipEntry(t_path.Substring(entryNameStart));
                         ZipStream.PutNextEntry(ZipEn);
                         // The buffer is 1 MB and is allocated again for every file.
                         byte[] buffer = new byte[1048576];
@@ -613,11 +613,9 @@ namespace Common
 
         private FtpWebResponse GetFtpResponse(FtpWebRequest request)
         {
-            FtpWebResponse response = null;
             try
             {
-                response = (FtpWebResponse)request.GetResponse();
-                return response;
+                return (FtpWebResponse)request.GetResponse();
             }
             catch (Exception e)
             {
