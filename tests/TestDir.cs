@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 
+// The code keeps state in static fields (one zip stream per process, Panfen.ErMesg), so test classes run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>A fresh folder under the temp folder, its path ending in a backslash as the code expects.</summary>
